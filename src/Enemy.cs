@@ -33,15 +33,17 @@ public class Enemy : MonoBehaviour
 
     public void takeDamage(float amount)
     {
-        // Hurt acts as an invulnerability window, so hits landing during it are ignored entirely.
-        if (_state == EnemyState.Hurt) return;
+        // Hurt acts as an invulnerability window, so hits landing during it are ignored entirely,
+        // as are hits on a dying enemy.
+        if (_state == EnemyState.Hurt || _state == EnemyState.Dead) return;
         hp -= amount;
         if (hp <= 0)
         {
-            // Clamped so hp never stays negative; the Hurt state below is still set after death
-            // begins.
+            // Clamped so hp never stays negative; the enemy stays Dead until it is destroyed.
             hp = 0;
+            _state = EnemyState.Dead;
             enemyDead();
+            return;
         }
 
         _state = EnemyState.Hurt;
@@ -143,7 +145,7 @@ public class Enemy : MonoBehaviour
 
     void setState() // Gerenciamento de estados do monstro
     {
-        if (_state != EnemyState.Hurt)
+        if (_state != EnemyState.Hurt && _state != EnemyState.Dead)
         {
             float distance = Vector2.Distance(transform.position, _player.transform.position);
             // && binds tighter than ||, so the walking radius applies whatever the player state is
