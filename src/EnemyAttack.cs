@@ -80,7 +80,7 @@ public class EnemyAttack : MonoBehaviour
             if (_attackCounter - 1 >= duration.endLagFrame) // Quando o contador ultrapassa as variáveis de duração, o contador volta pra -1 (Resetando ele), o estado do inimigo (_enemy) volta a se tornar "Aware" (Assim ele retornar a andar em toda as direções)
             {
                 _attackCounter = -1;
-                if (_enemy.State != EnemyState.Dead) _enemy.State = EnemyState.Aware;
+                if (_enemy.State == EnemyState.Attack) _enemy.State = EnemyState.Aware;
             }
             if (_attackCounter - 1 > duration.endLagFrame) // Serve para bugs e caso o endLagFrame esteja errado
             {

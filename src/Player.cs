@@ -296,9 +296,9 @@ public class Player : MonoBehaviour
         _moveVertical = movement.y;
         Vector2 _position = new Vector2(0, 0);
 
-        // Only Normal, ChildIdle, Tired and Run produce movement. Any other state leaves _position
-        // at zero, which freezes the player.
-        if (state == PlayerState.Normal || state == PlayerState.ChildIdle)
+        // Only Normal, ChildIdle, ChildWalk, Tired and Run produce movement. Any other state leaves
+        // _position at zero, which freezes the player.
+        if (state == PlayerState.Normal || state == PlayerState.ChildIdle || state == PlayerState.ChildWalk)
         {
             _position = new Vector2(_moveHorizontal * speed.normalSpeed * Time.deltaTime, _moveVertical * speed.normalSpeed * Time.deltaTime);
             Anim.SetFloat("speed", speed.normalSpeed);
@@ -357,10 +357,12 @@ public class Player : MonoBehaviour
         if (movement.x == movement.y && movement.x > 0)
         {
             _weaponObject.transform.SetPositionAndRotation(_weaponObject.transform.position, Quaternion.Euler(0, 0, 90));
+            _spriteRender.flipX = false;
         }
         else if (movement.x == movement.y * -1 && movement.x > 0)
         {
             _weaponObject.transform.SetPositionAndRotation(_weaponObject.transform.position, Quaternion.Euler(0, 0, 90));
+            _spriteRender.flipX = false;
         }
         else if (movement.x == movement.y * -1 && movement.x < 0)
         {
@@ -409,8 +411,8 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// State returns to Normal only on the step where the value passes max, and not if the player
-    /// is Hurt at that moment.
+    /// State returns from Tired to Normal only on the step where the value passes max, so a Hurt or
+    /// relighting player keeps that state.
     /// </summary>
     private void recoverStamina()
     {
@@ -432,7 +434,7 @@ public class Player : MonoBehaviour
         {
             _tired = false;
             stamina.value = stamina.max;
-            if (state != PlayerState.Hurt)
+            if (state == PlayerState.Tired)
             {
                 state = PlayerState.Normal;
             }
@@ -520,8 +522,8 @@ public class Player : MonoBehaviour
     private void Awake() //Awake para instanciar o Input, caso acontece problemas no jogo troca para Start
     {
         Inputs = new InputMaster();
-        // Running can only start from Normal and only ends from Run, so these callbacks never
-        // override Hurt, Tired or a cutscene.
+        // Running can only start from Normal and only ends from Run or ChildWalk, so these
+        // callbacks never override Hurt, Tired or a cutscene.
         Inputs.Player.Run.performed += ctx =>
         {
             if (state == PlayerState.Normal)
@@ -531,7 +533,7 @@ public class Player : MonoBehaviour
         };
         Inputs.Player.Run.canceled += ctx =>
         {
-            if (state == PlayerState.Run)
+            if (state == PlayerState.Run || state == PlayerState.ChildWalk)
             {
                 state = PlayerState.Normal;
             }
@@ -629,7 +631,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.CompareTag("HandsBoss"))
+        if (collision.CompareTag("HandsBoss") && !_isDeadByLight)
         {
             _isDeadByLight = true;
             UIManagerGame.instance.LightDeadUI();

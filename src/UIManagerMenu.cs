@@ -9,6 +9,7 @@ public class UIManagerMenu : MonoBehaviour
     public static UIManagerMenu instance;
 
     [SerializeField] Animator _startAnim;
+    private bool _startingGame;
 
 
     private void Awake()
@@ -25,10 +26,11 @@ public class UIManagerMenu : MonoBehaviour
 
     private void Update()
     {
-        // Every Enter press starts a new fade and scene load, including presses made while a fade
-        // is already running.
-        if (Input.GetKeyDown(KeyCode.Return))
+        // Only the first Enter press starts the fade and scene load; presses made while the fade
+        // is running are ignored.
+        if (Input.GetKeyDown(KeyCode.Return) && !_startingGame)
         {
+            _startingGame = true;
             Debug.Log("press enter");
             StartGame();
         }

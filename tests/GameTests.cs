@@ -239,11 +239,15 @@ public class GameTests
         float x = X;
         Hold(5, KeyCode.D);
         Assert.Equal(x, X);
-        Tap(KeyCode.Return);
+        Hold(1, KeyCode.Return);
         Assert.False(Scenes.SonLore.activeSelf);
         Assert.False(Scenes.Child.activeSelf);
         Assert.True(Scenes.Hands.gameObject.activeSelf);
         Assert.All(Scenes.Enemies, e => Assert.False(e.gameObject.activeSelf));
+        // Run pressed on the step control returns: carrying the child, the player walks on.
+        Hold(10, KeyCode.A, KeyCode.LeftShift);
+        Assert.True(X < x - 0.5f);
+        x = X;
         Hold(5, KeyCode.D);
         Assert.True(X > x);
         Assert.Equal(PlayerState.ChildIdle, Player.State);
